@@ -370,7 +370,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
         return string.Format("Parsing {0} column \"{1}\" failed on row {2} because \"{3}\" can not be parsed as \"{4}\"", typeof(RowDef).Name, column, row, value, type);
     }
 
-    private static DataTable<RowDef> LoadFromFile(string filename)
+    public static DataTable<RowDef> LoadFromFile(string filename)
     {
         // Resources.Load takes a path relative to a Resources folder, without the file extension.
         TextAsset tableData = Resources.Load<TextAsset>(filename);
