@@ -1,0 +1,12 @@
+using BT.GameShared;
+
+namespace Simulator
+{
+    /// <summary>
+    /// A simulated player.
+    /// </summary>
+    public class SimPlayer
+    {
+        public PlayerData Player;
+    }
+}
