@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PopupFactory : SingletonBehaviour<PopupFactory>
+{
+    public GameObject IapShopPopup;
+
+    public void ShowIapShop()
+    {
+        Instantiate(IapShopPopup, transform);
+    }
+}
