@@ -67,7 +67,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                         {
                             // A value with a decimal part is cut at the dot: "12.75" becomes 12
                             // and "-3.9" becomes -3.
-                            string noDecimals = csvCsvRowData[j].Substring(0, csvCsvRowData[j].IndexOf('.'));
+                            string noDecimals = csvCsvRowData[j].Split('.')[0];
                             if (!int.TryParse(noDecimals, out value))
                             {
                                 throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
@@ -91,7 +91,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                         // For a plain long an empty cell is not parsed and stores 0.
                         if (csvCsvRowData[j].Length > 0 && !long.TryParse(csvCsvRowData[j], out value))
                         {
-                            string noDecimals = csvCsvRowData[j].Substring(0, csvCsvRowData[j].IndexOf('.'));
+                            string noDecimals = csvCsvRowData[j].Split('.')[0];
                             if (!long.TryParse(noDecimals, out value))
                             {
                                 throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
