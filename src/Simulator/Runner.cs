@@ -10,10 +10,10 @@ namespace Simulator
     /// </summary>
     public class Runner
     {
+        public SimPlayer CurrentPlayer;
+
         List<SimPlayer> m_players;
         Stealing m_stealing;
-
-        public SimPlayer CurrentPlayer { get; private set; }
 
         public Runner(List<SimPlayer> players)
         {
