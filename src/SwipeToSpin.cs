@@ -296,7 +296,7 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 
         // The tail keeps the last speed until the angle is within one step of the start, so the
         // played path begins where the wheel already is.
-        while (Mathf.DeltaAngle(angle, startingAngle) > Mathf.Abs(currSpeed / 60f))
+        while (Mathf.Abs(Mathf.DeltaAngle(angle, startingAngle)) > Mathf.Abs(currSpeed / 60f))
 		{
 			positions.Add(angle);
 			angle -= (currSpeed / 60f);
