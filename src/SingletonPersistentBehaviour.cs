@@ -3,23 +3,18 @@ using UnityEngine;
 /// <summary>
 /// Like SingletonBehaviour, but the found object is kept across scene loads.
 /// </summary>
-public class SingletonPersistentBehaviour<T> : MonoBehaviour where T : MonoBehaviour
+public class SingletonPersistentBehaviour<T> : SingletonBehaviour<T> where T : MonoBehaviour
 {
-    private static T m_instance;
-
-    public static T Instance
+    public static new T Instance
     {
         get
         {
-            if (m_instance == null)
+            T instance = SingletonBehaviour<T>.Instance;
+            if (instance != null)
             {
-                m_instance = FindObjectOfType<T>();
-                if (m_instance != null)
-                {
-                    DontDestroyOnLoad(m_instance.gameObject);
-                }
+                DontDestroyOnLoad(instance.gameObject);
             }
-            return m_instance;
+            return instance;
         }
     }
 }

@@ -28,23 +28,34 @@ namespace BT.GameShared
         public bool PurchaseDoublerWithCash()
         {
             BigInt cost = DoublerCashCost();
-            if (DoublerRunning() || m_engine.Player.Cash < cost)
+            if (!StartDoubler(m_engine.Player.Cash >= cost))
             {
                 return false;
             }
             m_engine.Player.Cash -= cost;
-            m_engine.Player.SpinnerDoublerActivated = m_engine.EpochSeconds;
             return true;
         }
 
         public bool PurchaseDoublerWithHardCurrency()
         {
             long cost = DoublerHardCurrencyCost();
-            if (DoublerRunning() || m_engine.Player.HardCurrency < cost)
+            if (!StartDoubler(m_engine.Player.HardCurrency >= cost))
             {
                 return false;
             }
             m_engine.Player.HardCurrency -= cost;
+            return true;
+        }
+
+        /// <summary>
+        /// Stamps the doubler as bought now, unless one runs or the player cannot afford it.
+        /// </summary>
+        private bool StartDoubler(bool affordable)
+        {
+            if (DoublerRunning() || !affordable)
+            {
+                return false;
+            }
             m_engine.Player.SpinnerDoublerActivated = m_engine.EpochSeconds;
             return true;
         }
