@@ -154,30 +154,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            var found = new List<T>();
-            Collect(found, includeInactive, true);
-            return found.Count > 0 ? found[0] : default(T);
-        }
-
-        internal void Collect<T>(List<T> found, bool includeInactive, bool firstOnly)
-        {
             if (!includeInactive && !activeInHierarchy)
-                return;
-            foreach (Component c in m_components)
-            {
-                if (c is T t && !c.m_destroyed)
-                {
-                    found.Add(t);
-                    if (firstOnly)
-                        return;
-                }
-            }
-            foreach (Transform child in transform.m_children)
-            {
-                child.gameObject.Collect(found, includeInactive, firstOnly);
-                if (firstOnly && found.Count > 0)
-                    return;
-            }
+                return default(T);
+            T found = GetComponent<T>();
+            for (int i = 0; found == null && i < transform.m_children.Count; i++)
+                found = transform.m_children[i].gameObject.GetComponentInChildren<T>(includeInactive);
+            return found;
         }
 
         /// <summary>
@@ -246,13 +228,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return m_gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var found = new List<T>();
-            m_gameObject.Collect(found, includeInactive, false);
-            return found.ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -531,7 +506,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -562,11 +537,6 @@ namespace UnityEngine
         public Transform Find(string name)
         {
             return m_children.Find(t => t.name == name);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_children.ToArray().GetEnumerator();
         }
 
         public void SetParent(Transform parent)

@@ -62,7 +62,6 @@ namespace UnityEngine
     {
         Vector3 m_euler;
 
-        public static Quaternion identity { get { return new Quaternion(); } }
         public Vector3 eulerAngles { get { return m_euler; } }
 
         public static Quaternion Euler(Vector3 euler)
@@ -210,8 +209,6 @@ namespace UnityEngine
             s_random = new System.Random(seed);
         }
 
-        public static float value { get { return (float)s_random.NextDouble(); } }
-
         /// <summary>
         /// max is exclusive; an empty range gives min.
         /// </summary>
@@ -222,7 +219,7 @@ namespace UnityEngine
 
         public static float Range(float min, float max)
         {
-            return min + (max - min) * value;
+            return min + (max - min) * (float)s_random.NextDouble();
         }
     }
 

@@ -2,7 +2,6 @@
 // player prefs, resources beside the program, and placeholder assets (bundles, animators, audio,
 // textures, sprites) that record what is done with them. No rendering, sound or device.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -78,18 +77,14 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Nothing is saved here, so every key gives its default.
+    /// </summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, float> s_floats = new Dictionary<string, float>();
-
         public static float GetFloat(string key, float defaultValue)
         {
-            return s_floats.TryGetValue(key, out float value) ? value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            s_floats[key] = value;
+            return defaultValue;
         }
     }
 
