@@ -518,7 +518,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return m_euler; }
-            set { m_euler = new Vector3(Mathf.Repeat(value.x, 360f), Mathf.Repeat(value.y, 360f), Mathf.Repeat(value.z, 360f)); }
+            set { m_euler = Quaternion.Euler(value).eulerAngles; }
         }
 
         public Transform parent
@@ -552,13 +552,8 @@ namespace UnityEngine
         /// </summary>
         public Vector3 eulerAngles
         {
-            get { return m_parent == null ? m_euler : Normalized(m_parent.eulerAngles + m_euler); }
+            get { return m_parent == null ? m_euler : Quaternion.Euler(m_parent.eulerAngles + m_euler).eulerAngles; }
             set { localEulerAngles = m_parent == null ? value : value - m_parent.eulerAngles; }
-        }
-
-        static Vector3 Normalized(Vector3 e)
-        {
-            return new Vector3(Mathf.Repeat(e.x, 360f), Mathf.Repeat(e.y, 360f), Mathf.Repeat(e.z, 360f));
         }
 
         public Quaternion rotation
