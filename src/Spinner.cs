@@ -40,6 +40,7 @@ public class Spinner : MonoBehaviour
         }
 
         m_wonSector = index;
+        SpinButton.interactable = false;
         angle = Mathf.Repeat(-index * 360f / Sectors.Length, 360f);
         return true;
     }
@@ -68,6 +69,7 @@ public class Spinner : MonoBehaviour
 
     void OnSpinFinished()
     {
+        SpinButton.interactable = true;
         SpinnerSector sector = Sectors[m_wonSector];
         HighlightOnly(sector);
         sector.Blink(0.5f, 0.1f, 0.2f, 0.1f, 0.2f);

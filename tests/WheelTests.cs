@@ -115,6 +115,22 @@ public class WheelTests : SceneTest
     }
 
     [Fact]
+    public void SpinLocksTheButtonAndSwipeUntilItEnds()
+    {
+        GameProgress.Current.Spins = 2;
+        Input.mousePosition = new Vector3(100f, 0f, 0f);
+        m_swipe.OnBeginDrag(null);
+        m_spinner.SpinButton.onClick.Invoke();
+        Frames(5);
+        Assert.False(m_spinner.SpinButton.interactable);
+        Swipe(90f);
+        Frames(50);
+        Assert.Equal(1, GameProgress.Current.Spins);
+        Assert.Single(m_spinner.Sectors, s => s.IsHighlighted());
+        Assert.True(m_spinner.SpinButton.interactable);
+    }
+
+    [Fact]
     public void SpinStartsWhereTheWheelIs()
     {
         m_swipe.StartSpinning(300f);
