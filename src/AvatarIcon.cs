@@ -64,7 +64,7 @@ public class AvatarIcon : MonoBehaviour
         }
 
         // Expects a FacebookPictureUpdater below FacebookFrame.
-        FacebookPictureUpdater pictureUpdater = FacebookFrame.GetComponentInChildren<FacebookPictureUpdater>();
+        FacebookPictureUpdater pictureUpdater = FacebookFrame.GetComponentInChildren<FacebookPictureUpdater>(true);
         pictureUpdater.Self = false;
         pictureUpdater.ID = fbUid;
 

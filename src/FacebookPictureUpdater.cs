@@ -9,6 +9,15 @@ public class FacebookPictureUpdater : MonoBehaviour
     public bool Self;
     public string ID;
 
+    // The own picture is shown as soon as the updater is; a rival's is set by AvatarIcon.
+    void OnEnable()
+    {
+        if (Self)
+        {
+            Refresh();
+        }
+    }
+
     public void Refresh()
     {
         FacebookHandler handler = SingletonBehaviour<FacebookHandler>.Instance;

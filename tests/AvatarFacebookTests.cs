@@ -61,6 +61,8 @@ public class AvatarFacebookTests : SceneTest
     [Fact]
     public void AvatarIconShowsPartsOrFacebookFrameAndFollowsOwnAvatar()
     {
+        FB.LogInWithReadPermissions(null, null);
+        Facebook();
         GameObject root = Root("Root");
         AvatarIcon icon = Icon(root);
         root.SetActive(true);
@@ -73,9 +75,13 @@ public class AvatarFacebookTests : SceneTest
         Assert.True(icon.CharacterFrame.activeSelf && !icon.FacebookFrame.activeSelf);
 
         icon.OwnAvatar = true;
+        var picture = icon.FacebookFrame.GetComponentInChildren<FacebookPictureUpdater>(true);
+        picture.Self = true;
         GameProgress.Current = new PlayerData { AvatarData = FacebookWoman };
         GameProgress.OnAvatarUpdated.Invoke();
         Assert.Equal(WomanParts, Shown(icon));
+        Frames(2, 0.6f);
+        Assert.NotNull(picture.GetComponent<Image>().sprite);
     }
 
     [Fact]
@@ -147,5 +153,8 @@ public class AvatarFacebookTests : SceneTest
         s.RevealTarget(true, false);
         Assert.Equal("12,345", s.CustomerCount.text);
         Assert.True(s.NormalBackground.gameObject.activeSelf && !s.HiddenBackground.gameObject.activeSelf);
+
+        s.ShowTarget(new StealTarget { Name = "Drawn", Avatar = Man, FacebookUID = 43 });
+        Assert.True(s.AvatarIcon.CharacterFrame.activeSelf && picture.ID == "43");
     }
 }
