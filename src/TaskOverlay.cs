@@ -26,7 +26,8 @@ public class TaskOverlay : SingletonBehaviour<TaskOverlay>
     void Awake()
     {
         ClaimButton.onClick.AddListener(OnClaimClicked);
-        Content.SetActive(false);
+        // TaskTester may have woken first and set its list already.
+        Content.SetActive(CurrentTask != null);
     }
 
     public void SetTestTaskList(List<ITaskTracker> tasks, Dictionary<string, RewardConfigurationRow> rewards)

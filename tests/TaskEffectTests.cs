@@ -6,10 +6,15 @@ using Xunit;
 
 public class TaskEffectTests : SceneTest
 {
-    [Fact]
-    public void TaskTesterShowsProgressClaimsAndBringsANewTask()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TaskTesterShowsProgressClaimsAndBringsANewTask(bool testerWakesFirst)
     {
-        GameObject root = Root("TaskOverlay");
+        // Children wake in order, so the tester wakes before or after the overlay.
+        GameObject scene = Root("Scene");
+        GameObject first = Child(scene, "First"), root = Child(scene, "TaskOverlay");
+        GameObject testerGO = testerWakesFirst ? first : Child(scene, "Tester");
         TaskOverlay overlay = root.AddComponent<TaskOverlay>();
         overlay.Content = Child(root, "Content");
         overlay.DescriptionText = Child(overlay.Content, "Description").AddComponent<TextMeshProUGUI>();
@@ -19,10 +24,8 @@ public class TaskEffectTests : SceneTest
         bar.m_mask = Child(bar.gameObject, "Mask").transform as RectTransform;
         Child(bar.m_mask.gameObject, "Fill");
         bar.m_text = Child(bar.gameObject, "Status").AddComponent<Text>();
-        root.SetActive(true);
-        GameObject testerGO = Root("Tester");
         TaskTester tester = testerGO.AddComponent<TaskTester>();
-        testerGO.SetActive(true);
+        scene.SetActive(true);
         FieldInfo task = typeof(TaskTester).GetField("m_test", BindingFlags.NonPublic | BindingFlags.Instance);
         int id = int.Parse(((TestTaskTracker)task.GetValue(tester)).Config.Id);
 
