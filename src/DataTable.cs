@@ -111,7 +111,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     else if (fieldType == typeof(float) || (fieldType == typeof(float?) && csvCsvRowData[j].Length > 0))
                     {
                         float value;
-                        if (!float.TryParse(csvCsvRowData[j], out value))
+                        if (!float.TryParse(csvCsvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         {
                             throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
                         }
@@ -120,7 +120,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     else if (fieldType == typeof(double) || (fieldType == typeof(double?) && csvCsvRowData[j].Length > 0))
                     {
                         double value;
-                        if (!double.TryParse(csvCsvRowData[j], out value))
+                        if (!double.TryParse(csvCsvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         {
                             throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
                         }
@@ -220,7 +220,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                             {
                                 string entry = data[k];
                                 float value;
-                                if (!float.TryParse(entry, out value))
+                                if (!float.TryParse(entry, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                                 {
                                     throw new FormatException(FormatError(columnNames[j], i+1, entry, "float"));
                                 }
@@ -295,9 +295,11 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
 
                             for (int k = 0; k < 2; k++)
                             {
-                                var entry = curStrData[k];
+                                // A cell with one value has no second entry, which fails to parse and
+                                // rejects the line.
+                                var entry = k < curStrData.Length ? curStrData[k] : null;
                                 float value;
-                                if (!float.TryParse(entry, out value))
+                                if (!float.TryParse(entry, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                                 {
                                     throw new FormatException(FormatError(columnNames[j], i+1, entry, "float"));
                                 }
@@ -378,7 +380,8 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
         {
             Debug.LogError("Could not file file: " + filename);
         }
-        string database = Resources.Load<TextAsset>(filename).text;
+        // A missing file gives an empty table, as null content does.
+        string database = tableData != null ? tableData.text : null;
         DataTable<RowDef> dataTable = new DataTable<RowDef>(database);
         return dataTable;
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using BT.GameShared;
 using UnityEngine;
 using Xunit;
@@ -107,10 +108,14 @@ public class CoreDataTests : SceneTest
         string csv = "I,NI,U,L,UL,F,D,S,K,NK,SA,KA,LF,LI,IA,V,B,C,Unknown\r\n"
             + "12.75,,7,-3.9,9,1.5,2.5,\"a,\"\"b\"\"\nc\",Nope,B,x;;y,A;B,1;2,1;;2,3;4,1.5;2;9,TRUE,FF8800FF,z\r\n"
             + "x,,1,1,1,1,1,s,A,A,,,,,,,0,00000000,\n\n"
-            + "-1,5,0,,0,0,0,,B,B,,,,,,,0,FFFFFFFF,\n";
+            + "-1,5,0,,0,0,0,,B,B,,,,,,,0,FFFFFFFF,\n"
+            + "1,,1,y,1,1,1,s,A,A,,,,,,,0,00000000,\n"
+            + "1,,1,1,1,1,1,s,A,A,,,,,,7,0,00000000,\n";
         var log = new List<string>();
         Application.LogCallback onLog = (text, stack, type) => log.Add(text);
         Application.logMessageReceived += onLog;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         List<Row> rows;
         try
         {
@@ -119,11 +124,14 @@ public class CoreDataTests : SceneTest
         finally
         {
             Application.logMessageReceived -= onLog;
+            CultureInfo.CurrentCulture = culture;
         }
 
         Assert.Equal(2, rows.Count);
         Assert.Equal(2, Row.Processed);
         Assert.Contains(log, l => l.Contains("column \"I\" failed on row 3"));
+        Assert.Contains(log, l => l.Contains("column \"L\" failed"));
+        Assert.Contains(log, l => l.Contains("column \"V\" failed"));
         Row r = rows[0];
         Assert.Equal((12, (int?)null, 7u, -3L, 9ul, 1.5f, 2.5), (r.I, r.NI, r.U, r.L, r.UL, r.F, r.D));
         Assert.Equal("a,\"b\"\nc", r.S);
