@@ -53,6 +53,7 @@ public class CytavikLogoAnimation : MonoBehaviour
             var www = new WWW(url);
             yield return www;
             bundle = www.assetBundle;
+            www.Dispose();
         }
         else
         {

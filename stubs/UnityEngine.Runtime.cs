@@ -125,13 +125,17 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
         }
 
         public AssetBundle assetBundle { get { return new AssetBundle(); } }
+
+        public void Dispose()
+        {
+        }
     }
 
     public class RuntimeAnimatorController : Object
