@@ -22,10 +22,13 @@ public class SpinnerDoubler : MonoBehaviour
 
     void OnEnable()
     {
-        m_spinner = GetComponentInParent<Spinner>();
-        // The sign's starting height is cached on every enable, so it is taken again each time the
-        // panel becomes active.
-        m_signYOriginalPosition = m_spinner.DoublerSign.transform.localPosition.y;
+        // The sign's starting height is cached on the first enable only: on a later one the sign
+        // may still be on its way back from the raised height.
+        if (m_spinner == null)
+        {
+            m_spinner = GetComponentInParent<Spinner>();
+            m_signYOriginalPosition = m_spinner.DoublerSign.transform.localPosition.y;
+        }
 
         UpdateStatus();
     }

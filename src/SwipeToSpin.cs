@@ -131,9 +131,6 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 		float normalizedTime = timeInElement / elementTime;
 
 		indexOfElement = velocities.Count - indexOfElement;
-		// This subtracts from elementTime and not from 1, so the lerp factor is not the plain
-		// reversed fraction.
-		normalizedTime = elementTime - normalizedTime;
 
 		if(indexOfElement < 0)
 		{
@@ -148,7 +145,8 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 		float start = velocities[indexOfElement + 1];
 		float end = velocities[indexOfElement];
 
-		float lerped = Mathf.Lerp(start, end, normalizedTime);
+		// The path wraps at 360 degrees, so the step is taken the short way round.
+		float lerped = Mathf.LerpAngle(start, end, normalizedTime);
 
 		return lerped;
 	}
@@ -353,7 +351,11 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 
     public void OnDrag(PointerEventData eventData)
     {
-        CalculateAngleFromDrag(eventData);
+        // A drag during a spin would leave the wheel coasting off the won sector once it stops.
+        if (m_spinning == false)
+        {
+            CalculateAngleFromDrag(eventData);
+        }
 
         if (m_tweener != null)
         {

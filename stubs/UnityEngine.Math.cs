@@ -164,6 +164,11 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        public static float LerpAngle(float a, float b, float t)
+        {
+            return a + DeltaAngle(a, b) * Clamp01(t);
+        }
+
         public static float Repeat(float t, float length)
         {
             return Math.Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);

@@ -93,6 +93,13 @@ public class WheelTests : SceneTest
         m_swipe.OnEndDrag(null);
     }
 
+    void AssertWheelOnTheOneWonSector()
+    {
+        Assert.Single(m_spinner.Sectors, s => s.IsHighlighted());
+        int won = Array.FindIndex(m_spinner.Sectors, s => s.IsHighlighted());
+        Assert.InRange(Mathf.DeltaAngle(m_swipe.Hub.transform.eulerAngles.z, -won * 60f), -0.5f, 0.5f);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -107,10 +114,8 @@ public class WheelTests : SceneTest
             m_spinner.SpinButton.onClick.Invoke();
         }
         Frames(55);
-        int won = Array.FindIndex(m_spinner.Sectors, s => s.IsHighlighted());
-        Assert.Single(m_spinner.Sectors, s => s.IsHighlighted());
+        AssertWheelOnTheOneWonSector();
         Assert.Equal(0, GameProgress.Current.Spins);
-        Assert.InRange(Mathf.DeltaAngle(m_swipe.Hub.transform.eulerAngles.z, -won * 60f), -0.5f, 0.5f);
         Assert.Equal(0f, TraineeY, 3);
     }
 
@@ -126,7 +131,7 @@ public class WheelTests : SceneTest
         Swipe(90f);
         Frames(50);
         Assert.Equal(1, GameProgress.Current.Spins);
-        Assert.Single(m_spinner.Sectors, s => s.IsHighlighted());
+        AssertWheelOnTheOneWonSector();
         Assert.True(m_spinner.SpinButton.interactable);
     }
 
@@ -240,6 +245,9 @@ public class WheelTests : SceneTest
         Assert.True(m_doubler.Active.activeSelf && !m_doubler.Inactive.activeSelf);
         Assert.Equal(658f, m_spinner.DoublerSign.transform.localPosition.y, 2);
         Assert.Contains(m_doubler.TimerText.text, new[] { "00:58:20", "00:58:19" });
+        m_doubler.gameObject.SetActive(false);
+        Frames(5);
+        m_doubler.gameObject.SetActive(true);
 
         p.SpinnerDoublerActivated = 0;
         Frames(11);
