@@ -36,7 +36,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
         for (int i = 1; i < csvRows.Count; i++)
         {
             // Parse one line of data for csv file
-            var csvCsvRowData = csvRows[i];
+            var csvRowData = csvRows[i];
             // Each line gets a fresh row, which is added only after every cell parses. A
             // FormatException drops only that line and logs it; later lines still load.
             var row = new RowDef();
@@ -45,7 +45,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
             {
 
                 // Then move input to the proper row for output
-                for (int j = 0; j < csvCsvRowData.Count; j++)
+                for (int j = 0; j < csvRowData.Count; j++)
                 {
                     // Columns with no matching public field are skipped, so extra spreadsheet
                     // columns are harmless.
@@ -60,84 +60,84 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     // Nullable numeric, bool and Color fields with an empty cell match no branch
                     // and stay null. An empty cell for a string field likewise leaves it at its
                     // initial value.
-                    if (fieldType == typeof(int) || (fieldType == typeof(int?) && csvCsvRowData[j].Length > 0))
+                    if (fieldType == typeof(int) || (fieldType == typeof(int?) && csvRowData[j].Length > 0))
                     {
                         int value;
-                        if (!int.TryParse(csvCsvRowData[j], out value))
+                        if (!int.TryParse(csvRowData[j], out value))
                         {
                             // A value with a decimal part is cut at the dot: "12.75" becomes 12
                             // and "-3.9" becomes -3.
-                            string noDecimals = csvCsvRowData[j].Split('.')[0];
+                            string noDecimals = csvRowData[j].Split('.')[0];
                             if (!int.TryParse(noDecimals, out value))
                             {
-                                throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                                throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                             }
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(uint) || (fieldType == typeof(uint?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(uint) || (fieldType == typeof(uint?) && csvRowData[j].Length > 0))
                     {
                         uint value;
-                        if (!uint.TryParse(csvCsvRowData[j], out value))
+                        if (!uint.TryParse(csvRowData[j], out value))
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(long) || (fieldType == typeof(long?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(long) || (fieldType == typeof(long?) && csvRowData[j].Length > 0))
                     {
                         long value = 0;
                         
                         // For a plain long an empty cell is not parsed and stores 0.
-                        if (csvCsvRowData[j].Length > 0 && !long.TryParse(csvCsvRowData[j], out value))
+                        if (csvRowData[j].Length > 0 && !long.TryParse(csvRowData[j], out value))
                         {
-                            string noDecimals = csvCsvRowData[j].Split('.')[0];
+                            string noDecimals = csvRowData[j].Split('.')[0];
                             if (!long.TryParse(noDecimals, out value))
                             {
-                                throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                                throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                             }
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(ulong) || (fieldType == typeof(ulong?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(ulong) || (fieldType == typeof(ulong?) && csvRowData[j].Length > 0))
                     {
                         ulong value;
-                        if (!ulong.TryParse(csvCsvRowData[j], out value))
+                        if (!ulong.TryParse(csvRowData[j], out value))
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(float) || (fieldType == typeof(float?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(float) || (fieldType == typeof(float?) && csvRowData[j].Length > 0))
                     {
                         float value;
-                        if (!float.TryParse(csvCsvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
+                        if (!float.TryParse(csvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(double) || (fieldType == typeof(double?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(double) || (fieldType == typeof(double?) && csvRowData[j].Length > 0))
                     {
                         double value;
-                        if (!double.TryParse(csvCsvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
+                        if (!double.TryParse(csvRowData[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(string) && csvCsvRowData[j].Length > 0)
+                    else if (fieldType == typeof(string) && csvRowData[j].Length > 0)
                     {
-                        columnInfo.SetValue(row, csvCsvRowData[j]);
+                        columnInfo.SetValue(row, csvRowData[j]);
                     }
                     else if (fieldType.IsEnum)
                     {
                         // Normal enum
-                        if (Enum.IsDefined(fieldType, csvCsvRowData[j]))
+                        if (Enum.IsDefined(fieldType, csvRowData[j]))
                         {
                             // Reached only when the cell matched a member name exactly, so numeric
                             // text is never accepted here.
-                            object value = Enum.Parse(fieldType, csvCsvRowData[j]);
+                            object value = Enum.Parse(fieldType, csvRowData[j]);
                             columnInfo.SetValue(row, value);
                         }
                         else
@@ -151,7 +151,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                             }
                             else
                             {
-                                throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name) + " and not Fallback was defined");
+                                throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name) + " and not Fallback was defined");
                             }
                         }
                     }
@@ -161,14 +161,14 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                         Type enumType = Nullable.GetUnderlyingType(fieldType);
                         // Unlike other nullable types, an empty cell is not skipped here. It is
                         // not a defined name, so the line is rejected.
-                        if (Enum.IsDefined(enumType, csvCsvRowData[j]))
+                        if (Enum.IsDefined(enumType, csvRowData[j]))
                         {
-                            object value = Enum.Parse(enumType, csvCsvRowData[j]);
+                            object value = Enum.Parse(enumType, csvRowData[j]);
                             columnInfo.SetValue(row, value);
                         }
                         else
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                     }
                     else if (fieldType == typeof(string[]))
@@ -176,9 +176,9 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                         // Split keeps empty entries, so "a;;b" gives three items with an empty
                         // middle one. An empty cell gives an empty array, never null.
                         char[] delimiters = { ';', '\n' };
-                        if (csvCsvRowData[j].Length > 0)
+                        if (csvRowData[j].Length > 0)
                         {
-                            columnInfo.SetValue(row, csvCsvRowData[j].Split(delimiters));
+                            columnInfo.SetValue(row, csvRowData[j].Split(delimiters));
                         }
                         else
                         {
@@ -190,7 +190,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                         // Every element must be a defined member name; one bad element rejects the
                         // whole line.
                         char[] delimiters = { ';', '\n' };
-                        var enumArray = csvCsvRowData[j].Length > 0 ? csvCsvRowData[j].Split(delimiters) : new string[] { };
+                        var enumArray = csvRowData[j].Length > 0 ? csvRowData[j].Split(delimiters) : new string[] { };
 
                         var newEnumArray = Array.CreateInstance(fieldType.GetElementType(), enumArray.Length);
 
@@ -202,7 +202,7 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                             }
                             else
                             {
-                                throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                                throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                             }
                         }
 
@@ -210,11 +210,11 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     }
                     else if (fieldType == typeof(List<float>))
                     {
-                        if (csvCsvRowData[j].Length > 0)
+                        if (csvRowData[j].Length > 0)
                         {
                             // Empty entries are kept, so "1;;2" fails to parse and rejects the
                             // line.
-                            string[] data = csvCsvRowData[j].Split(new char[] { ';' });
+                            string[] data = csvRowData[j].Split(new char[] { ';' });
                             List<float> parsedData = new List<float>(data.Length);
                             for (int k = 0; k < data.Length; k++)
                             {
@@ -235,12 +235,12 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     }
                     else if (fieldType == typeof(List<int>))
                     {
-                        if (csvCsvRowData[j].Length > 0)
+                        if (csvRowData[j].Length > 0)
                         {
                             char[] delimiters = { ';' };
                             // Empty entries are dropped here, so "1;;2" gives [1, 2] and a
                             // trailing ";" is allowed.
-                            string[] data = csvCsvRowData[j].Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                            string[] data = csvRowData[j].Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                             List<int> parsedData = new List<int>();
                             for (int k = 0; k < data.Length; k++)
                             {
@@ -261,11 +261,11 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     }
                     else if (fieldType == typeof(int[]))
                     {
-                        if (csvCsvRowData[j].Length > 0)
+                        if (csvRowData[j].Length > 0)
                         {
                             // Empty entries are kept, so "1;;2" rejects the line, unlike
                             // List<int>.
-                            string[] data = csvCsvRowData[j].Split(new char[] { ';' });
+                            string[] data = csvRowData[j].Split(new char[] { ';' });
                             int[] intData = new int[data.Length];
                             for (int k = 0; k < data.Length; k++)
                             {
@@ -286,11 +286,11 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                     }
                     else if (fieldType == typeof(Vector2))
                     {
-                        if (csvCsvRowData[j].Length > 0)
+                        if (csvRowData[j].Length > 0)
                         {
                             // Only the first two entries are read: "1.5;2;9" gives (1.5, 2). An
                             // empty cell gives Vector2.zero.
-                            string[] curStrData = csvCsvRowData[j].Split(new char[] { ';' });
+                            string[] curStrData = csvRowData[j].Split(new char[] { ';' });
                             Vector2 tempV = new Vector2();
 
                             for (int k = 0; k < 2; k++)
@@ -320,26 +320,26 @@ public class DataTable<RowDef> : IEnumerable<RowDef> where RowDef : BaseRow, new
                             columnInfo.SetValue(row, Vector2.zero);
                         }
                     }
-                    else if (fieldType == typeof(bool) || (fieldType == typeof(bool?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(bool) || (fieldType == typeof(bool?) && csvRowData[j].Length > 0))
                     {
                         // Only the exact, case-sensitive texts -1, 0, TRUE and FALSE are accepted;
                         // -1 and TRUE mean true.
-                        if (csvCsvRowData[j] != "-1" && csvCsvRowData[j] != "0" && csvCsvRowData[j] != "TRUE" && csvCsvRowData[j] != "FALSE")
+                        if (csvRowData[j] != "-1" && csvRowData[j] != "0" && csvRowData[j] != "TRUE" && csvRowData[j] != "FALSE")
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
-                        bool value = csvCsvRowData[j] == "-1" || csvCsvRowData[j] == "TRUE";
+                        bool value = csvRowData[j] == "-1" || csvRowData[j] == "TRUE";
                         columnInfo.SetValue(row, value);
                     }
-                    else if (fieldType == typeof(Color) || (fieldType == typeof(Color?) && csvCsvRowData[j].Length > 0))
+                    else if (fieldType == typeof(Color) || (fieldType == typeof(Color?) && csvRowData[j].Length > 0))
                     {
                         Color value = new Color();
                         uint hexValue = 0;
                         // The cell is read as plain hex digits without a 0x prefix, such as
                         // FF8800FF. FromU32 turns the number into a Color.
-                        if (!uint.TryParse(csvCsvRowData[j],NumberStyles.HexNumber,CultureInfo.CurrentCulture,out hexValue))
+                        if (!uint.TryParse(csvRowData[j],NumberStyles.HexNumber,CultureInfo.CurrentCulture,out hexValue))
                         {
-                            throw new FormatException(FormatError(columnNames[j], i+1, csvCsvRowData[j], fieldType.Name));
+                            throw new FormatException(FormatError(columnNames[j], i+1, csvRowData[j], fieldType.Name));
                         }
                         columnInfo.SetValue(row,value.FromU32(hexValue));
                     }
