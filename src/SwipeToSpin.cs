@@ -121,29 +121,29 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 	/// Walks the precomputed angle list in reverse, so playback runs from the starting angle to the
 	/// target. Times outside the list are clamped to its ends.
 	/// </summary>
-	float GetSpinnerAngleAtTime(List<float> velocities, float maxTime, float currentTime)
+	float GetSpinnerAngleAtTime(List<float> positions, float maxTime, float currentTime)
 	{
-		float elementTime = (maxTime / velocities.Count);
+		float elementTime = (maxTime / positions.Count);
 
 		int indexOfElement = (int)(currentTime / elementTime);
 
 		float timeInElement = currentTime % elementTime;
 		float normalizedTime = timeInElement / elementTime;
 
-		indexOfElement = velocities.Count - indexOfElement;
+		indexOfElement = positions.Count - indexOfElement;
 
 		if(indexOfElement < 0)
 		{
-            return velocities[0];
+            return positions[0];
 		}
 
-		if(indexOfElement + 1 >= velocities.Count)
+		if(indexOfElement + 1 >= positions.Count)
 		{
-            return velocities[velocities.Count - 1];
+            return positions[positions.Count - 1];
 		}
 
-		float start = velocities[indexOfElement + 1];
-		float end = velocities[indexOfElement];
+		float start = positions[indexOfElement + 1];
+		float end = positions[indexOfElement];
 
 		// The path wraps at 360 degrees, so the step is taken the short way round.
 		float lerped = Mathf.LerpAngle(start, end, normalizedTime);
@@ -316,7 +316,7 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         m_spinnerRotation = new float[iterations];
 
         float currentSpeed = MinSpinSpeed;
-        float angle = 00f;
+        float angle = 0f;
 
         for (int i = iterations - 1; i >= 0; --i)
         {
@@ -328,22 +328,22 @@ public class SwipeToSpin : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         }
     }
 
-    float GetSpinnerAngleAtTime(float[] velocities, float maxTime, float currentTime)
+    float GetSpinnerAngleAtTime(float[] positions, float maxTime, float currentTime)
     {
-        float elementTime = (maxTime / velocities.Length);
+        float elementTime = (maxTime / positions.Length);
 
         float indexOfElement = (currentTime / elementTime);
 
         float timeInElement = currentTime % (elementTime);
         float normalizedTime = timeInElement / elementTime;
 
-        if( indexOfElement >= velocities.Length -1 )
+        if( indexOfElement >= positions.Length -1 )
         {
-            return velocities[velocities.Length - 1];
+            return positions[positions.Length - 1];
         }
 
-        float start = velocities[(int)indexOfElement];
-        float end = velocities[(int)indexOfElement + 1];
+        float start = positions[(int)indexOfElement];
+        float end = positions[(int)indexOfElement + 1];
 
         float lerped = Mathf.Lerp(start, end, normalizedTime);
         return lerped;
