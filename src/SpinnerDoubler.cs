@@ -107,7 +107,7 @@ public class SpinnerDoubler : MonoBehaviour
         string cashCostString = Format.Money(cashCost);
         string hardCostString = hardCost.ToString();
 
-        YesNoPopup purchase = Instantiate(DoublerPurchasePopup) as YesNoPopup;
+        YesNoPopup purchase = Instantiate(DoublerPurchasePopup);
 
         // The cash button is disabled when cash is short, but premium currency stays on offer.
         if(cashCost > GameProgress.Current.Cash)

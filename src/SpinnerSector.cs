@@ -127,7 +127,7 @@ public class SpinnerSector : MonoBehaviour
         }
 
         // The value is cast to long before BigInt, so any fractional part is dropped.
-        m_rewardHandler.SetValue((BigInt)(long)data.Value);
+        m_rewardHandler.SetValue((long)data.Value);
     }
 
     private void UpdateVisuals()

@@ -69,8 +69,6 @@ public class TaskTester : MonoBehaviour
 
     private void Awake()
     {
-        GameObject ovrGO = GameObject.Find("TaskOverlay");
-
         m_ovr = SingletonBehaviour<TaskOverlay>.Instance;
         m_ovr.TestMode = true;
 
